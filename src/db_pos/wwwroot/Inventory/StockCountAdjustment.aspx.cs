@@ -96,6 +96,7 @@ public partial class Inventory_StockCountAdjustment : System.Web.UI.Page
         else
         {
             Response.Write("<script type=\"text/javascript\">window.close();</script>");
+            Response.End();
         }
     }
 

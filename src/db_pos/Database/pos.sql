@@ -1,0 +1,14 @@
+CREATE DATABASE IF NOT EXISTS pos;
+CREATE USER IF NOT EXISTS 'pos'@'localhost' IDENTIFIED BY 'pos';
+GRANT ALL ON pos.* TO 'pos'@'localhost';
+USE pos;
+CREATE TABLE IF NOT EXISTS languageformat (LangID INT PRIMARY KEY, CultureString VARCHAR(20), MaterialQtyFormat VARCHAR(30), FullDateFormat VARCHAR(30));
+CREATE TABLE IF NOT EXISTS productlevel (ProductLevelID INT PRIMARY KEY, ProductLevelName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS staffroleinventory (StaffRoleID INT, ProductLevelID INT, PRIMARY KEY (StaffRoleID, ProductLevelID));
+CREATE TABLE IF NOT EXISTS materials (MaterialID INT PRIMARY KEY, MaterialCode VARCHAR(20), MaterialName VARCHAR(100), StockCountUnitName VARCHAR(20), StockCountUnitRatio DECIMAL(18,4));
+CREATE TABLE IF NOT EXISTS documenttype (DocumentTypeID INT PRIMARY KEY, DocumentTypeHeader VARCHAR(50), MovementInStock INT);
+CREATE TABLE IF NOT EXISTS document (DocumentID INT PRIMARY KEY, DocumentTypeID INT, ProductLevelID INT, DocumentDate DATE, DocumentStatus INT);
+CREATE TABLE IF NOT EXISTS docdetail (DocumentID INT, MaterialID INT, ProductAmount DECIMAL(18,4), ProductDiscountAmount DECIMAL(18,4), PRIMARY KEY (DocumentID, MaterialID));
+REPLACE INTO languageformat VALUES (1, 'th-TH', '#,##0.00', 'd MMMM yyyy'), (2, 'en-US', '#,##0.00', 'dddd, MMMM d, yyyy');
+REPLACE INTO documenttype VALUES (1, 'Beginning Stock', 1), (2, 'Receive', 1), (3, 'Transfer Out', -1), (4, 'Sale', -1), (57, 'Stock Count Adjustment', 0), (58, 'Stock Count Sheet', 0), (59, 'Stock Count Sheet', 0);
+REPLACE INTO productlevel VALUES (1, 'Main Inventory');
