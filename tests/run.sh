@@ -17,7 +17,7 @@ field() { sed -n "s/.*id=\"$1\" value=\"\([^\"]*\)\".*/\1/p" <<< "$page"; }
 open() { page=$(curl -s "$url?$1"); }
 
 open "StaffID=1&StaffRoleID=1&LangID=2"
-has '<script type="text/javascript"> require_var = {"staffId":1,"staffRole":1,"langId":2,"dbShopId":1,"docStatus":0}</script>' \
+has '<script type="text/javascript"> require_var = {"staffId":"1","staffRole":"1","langId":"2","dbShopId":1,"docStatus":0}</script>' \
     && has '"lbl_1_1">Stock Count Adjustment<' && has '"lbl_2_2">Last Count Date<' && has '"lbl_3_4">To<' && has '"lbl_4_7">Unit<' \
     && [ $(count 'selected="selected" value="1">Main Inventory<') = 2 ] && [ $(count 'value="3">Bar<') = 2 ] \
     && has 'selected="selected" value="1">1<' && has "selected=\"selected\" value=\"$(date -d "$(date +%Y-%m-01) +1 month -1 day" +%-d)\">" \
@@ -34,13 +34,17 @@ open "StaffID=1&StaffRoleID=1"
 [ "$page" = '<script type="text/javascript">window.close();</script>' ]
 result "refuses without LangID"
 
+open "StaffID=%3C1%3E&StaffRoleID=1&LangID=2"
+has '"staffId":"\u003c1\u003e"'
+result "encodes the parameters in require_var"
+
 open "StaffID=1&StaffRoleID=2&LangID=2"
 [ $(count '<option selected="selected" value="1">Main Inventory<') = 2 ] && ! has Kitchen
 result "a role without inventories gets DBShopID's"
 
 rm -rf src/db_pos/wwwroot/LogFiles
 open "StaffID=1&StaffRoleID=1&LangID=9"
-has '"langId":9' && grep -q ArgumentNullException src/db_pos/wwwroot/LogFiles/*
+has '"langId":"9"' && grep -q ArgumentNullException src/db_pos/wwwroot/LogFiles/*
 result "an unknown language opens and logs the exception"
 
 download() { page=$(curl -si "$url?StaffID=1&StaffRoleID=1&LangID=2" "${state[@]}" -d "ddlInv=$1&ExportStockExcel=Export"); }

@@ -1,5 +1,4 @@
 #!/bin/bash
-# Starts the site at http://127.0.0.1:8080 until stopped; the servers log to src/db_pos/logs
 set -e
 cd "$(dirname "$0")"
 mkdir -p logs

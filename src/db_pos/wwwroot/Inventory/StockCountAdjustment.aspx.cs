@@ -61,9 +61,9 @@ public partial class Inventory_StockCountAdjustment : System.Web.UI.Page
             //{staffId:"2",staffRole:"2",langId:"3",dbShopId:"24"}
             StringBuilder requireVarText = new StringBuilder();
             requireVarText.Append("{");
-            requireVarText.Append("\"staffId\":" + Request.Params.Get("StaffID"));
-            requireVarText.Append(",\"staffRole\":" + Request.Params.Get("StaffRoleID"));
-            requireVarText.Append(",\"langId\":" + Request.Params.Get("LangID"));
+            requireVarText.Append("\"staffId\":" + HttpUtility.JavaScriptStringEncode(Request.Params.Get("StaffID"), true));
+            requireVarText.Append(",\"staffRole\":" + HttpUtility.JavaScriptStringEncode(Request.Params.Get("StaffRoleID"), true));
+            requireVarText.Append(",\"langId\":" + HttpUtility.JavaScriptStringEncode(Request.Params.Get("LangID"), true));
             requireVarText.Append(",\"dbShopId\":" + dbShopId);
             requireVarText.Append(",\"docStatus\":0");
             requireVarText.Append("}");
@@ -237,8 +237,12 @@ public partial class Inventory_StockCountAdjustment : System.Web.UI.Page
             li.Value = productLevel.ProductLevelId.ToString();
             ddlInv.Items.Add(li);
             ddlInvHistory.Items.Add(li);
-        } ddlInv.SelectedValue = this.defaultInv.ToString();
-        ddlInvHistory.SelectedValue = this.defaultInv.ToString();
+        }
+        if (ddlInv.Items.FindByValue(this.defaultInv.ToString()) != null)
+        {
+            ddlInv.SelectedValue = this.defaultInv.ToString();
+            ddlInvHistory.SelectedValue = this.defaultInv.ToString();
+        }
     }
 
 
