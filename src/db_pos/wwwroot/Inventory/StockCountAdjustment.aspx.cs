@@ -54,7 +54,7 @@ public partial class Inventory_StockCountAdjustment : System.Web.UI.Page
                 dbShopId = System.Configuration.ConfigurationSettings.AppSettings["DBShopID"];
                 defaultInv = Int32.Parse(dbShopId);
             }
-            catch (Exception) { };
+            catch (Exception) { }
 
 
             // Require_Var
@@ -113,16 +113,14 @@ public partial class Inventory_StockCountAdjustment : System.Web.UI.Page
 
         InventoryStockCount.StockCountAdjustment stockCountAdjustment =
               new InventoryStockCount.StockCountAdjustment(Int32.Parse(ddlInv.SelectedValue));
-        DateTime docDate = DateTime.Now;
         Boolean isDailyDocApprove = stockCountAdjustment.CheckDailyDocIsApprove(dbUtil, conn);
 
         InventoryStockCount.Material material = new InventoryStockCount.Material();
         material.DocumentTypeID = 57;
         material.DocumentTypeIdStr = "58,59";
-        List<InventoryStockCount.Material> mddList = new List<InventoryStockCount.Material>();
         material.CountMaterials(conn, stockCountAdjustment.DocumentId, Int32.Parse(ddlInv.SelectedValue), isDailyDocApprove);
         //Material Adjustment List for before document approve
-        mddList = material.MaterialAdjustmentList(dbUtil, conn, Int32.Parse(ddlInv.SelectedValue), stockCountAdjustment.DocumentId);
+        List<InventoryStockCount.Material> mddList = material.MaterialAdjustmentList(dbUtil, conn, Int32.Parse(ddlInv.SelectedValue), stockCountAdjustment.DocumentId);
 
         if (mddList.Count > 0)
         { //Data already save into stock count when first document approve but 
@@ -256,9 +254,7 @@ public partial class Inventory_StockCountAdjustment : System.Web.UI.Page
         string physicalPath = Request.PhysicalApplicationPath;
         physicalPath += "\\Resources\\" + xmlFile;
 
-        List<Language_Data> l = new List<Language_Data>();
-        
-        l = pRoMiSeLanguage.pRoMiSeLanguage.ListLangInfo(20004, 1, -1, langId, physicalPath);
+        List<Language_Data> l = pRoMiSeLanguage.pRoMiSeLanguage.ListLangInfo(20004, 1, -1, langId, physicalPath);
         int i = 1;
 
         foreach (Language_Data n in l)
