@@ -250,7 +250,7 @@ public partial class Inventory_StockCountAdjustment : System.Web.UI.Page
     /// </summary>
     protected void Translate()
     {
-        string xmlFile = "Language_" + "0" + Convert.ToString(3) + ".xml";
+        string xmlFile = "Language_03.xml";
         string physicalPath = Request.PhysicalApplicationPath;
         physicalPath += "\\Resources\\" + xmlFile;
 
